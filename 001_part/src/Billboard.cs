@@ -3,6 +3,8 @@ using UnityEngine;
 [System.Serializable]
 public partial class Billboard : MonoBehaviour
 {
+  public Transform cam;
+  
   /// <summary>
   /// Looks up the object named "Camera" once, so it must exist at startup.
   /// </summary>

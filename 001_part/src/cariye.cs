@@ -3,6 +3,19 @@ using UnityEngine;
 [System.Serializable]
 public partial class cariye : MonoBehaviour
 {
+  public float anchorX;
+  public float anchorY;
+  public float rotationX;
+  public float rotationY;
+  public float derivativeX;
+  public float derivativeY;
+  public float dampingFactor;
+  public float anchorAngleX;
+  public float anchorAngleY;
+  public float anchorDistance;
+  public float anchorScale;
+  public GameObject mainGroup;
+  
   /// <summary>
   /// derivativeX 0.02 with damping 1 keeps the model spinning 0.02 degrees per frame until a first
   /// touch sets damping to 0.9.

@@ -848,6 +848,10 @@ public class Main : MonoBehaviour
 			tutorialMenuUIPanel.enabled = true;
 			tutorialMenuFadeInPanel.enabled = true;
 		}
+		
+		Unibiller.onBillerReady += onUnibillerInitialised;
+		Unibiller.onPurchaseComplete += onPurchaseComplete;
+		Unibiller.Initialise();
 	}
 	
 	void onUnibillerInitialised(UnibillState result)
@@ -2430,6 +2434,7 @@ public class Main : MonoBehaviour
 			freeTourAnimation.enabled = false;
 			
 			mode = Mode.FadeOutFromFreeTour;
+			fadeStartTime = Time.realtimeSinceStartup;
 		}
     }
 	
@@ -2859,6 +2864,7 @@ public class Main : MonoBehaviour
 		if (mode == Mode.IntroMenu)
 		{
 			mode = Mode.FadeOutToFreeTour;
+			fadeStartTime = Time.realtimeSinceStartup;
 			
 			if (!tutorialMenuShown)
 			{

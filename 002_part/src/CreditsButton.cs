@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CreditsButton : MonoBehaviour {
+	public Main main;
+
+	void OnClick () {
+		main.CreditsButtonClicked();
+	}
+}

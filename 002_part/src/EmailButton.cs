@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EmailButton : MonoBehaviour {
+	public Main main;
+
+	void OnClick () {
+		main.EmailButtonClicked();
+	}
+}

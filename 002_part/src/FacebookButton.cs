@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FacebookButton : MonoBehaviour {
+	public Main main;
+
+	void OnClick () {
+		main.FacebookButtonClicked();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FreeTourButton : MonoBehaviour {
+	public Main main;
+
+	void OnClick () {
+		main.FreeTourButtonClicked();
+	}
+}

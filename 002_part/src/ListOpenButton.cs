@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ListOpenButton : MonoBehaviour {
+	public Main main;
+
+	void OnClick () {
+		main.ListOpenButtonClicked();
+	}
+}
