@@ -66,7 +66,8 @@ public abstract class Run : IDisposable
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
     protected static bool Active(string name) => Find(name) != null;
-    protected static float Alpha(string name) => Engine.Objects.First(o => o.name == name).GetComponent<UIWidget>().color.a;
+    protected static GameObject Any(string name) => Engine.Objects.First(o => o.name == name);
+    protected static float Alpha(string name) => Any(name).GetComponent<UIWidget>().color.a;
     protected static Transform MainView => Find("Main").transform;
     protected static float Yaw => MainView.eulerAngles.y;
     protected static float Overlay => GUI.drawn.Count == 0 ? 0f : GUI.drawn.Last().color.a;

@@ -282,9 +282,11 @@ namespace UnityEngine
 
         public static Object Load(string path) => assets.TryGetValue(path, out GameObject asset) ? asset : null;
 
-        // Takes a built object out of the level and keeps it as the asset at that path.
+        // Takes a built object out of the level and keeps it as the asset at that path, named
+        // as its file.
         public static void Add(string path, GameObject asset)
         {
+            asset.name = Path.GetFileName(path);
             foreach( var o in Engine.Subtree(asset) )
                 Engine.objects.Remove(o);
             assets[path] = asset;
