@@ -280,7 +280,7 @@ public static class Levels
     {
         var rig = Obj("Rig");
         var weaponCamera = rig.AddComponent<WeaponCamera>();
-        Obj("Camera", rig).AddComponent<Camera>();
+        Obj("Camera", rig).AddComponent<Camera>().cullingMask = ~(1 << Gui);
         var root = Obj("UI Root (2D)");
         root.layer = Gui;
         root.transform.position = uiOrigin;

@@ -34,7 +34,6 @@ public abstract class Run : IDisposable
     protected void Start()
     {
         Engine.Reset();
-        Unibiller.Reset();
         Player.Start();
         Player.Do("frames 2");
     }
@@ -49,6 +48,14 @@ public abstract class Run : IDisposable
     {
         foreach( string command in commands )
             Player.Do(command);
+    }
+
+    // Behind the purchase: the level is loaded as the store's view button would.
+    protected void Load(int level)
+    {
+        Start();
+        Engine.LoadLevel(level);
+        Do("frames 1");
     }
 
     protected void EnterMainView()
