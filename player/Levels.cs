@@ -172,17 +172,24 @@ public static class Levels
         }
     }
 
-    static void UIRoot(string name)
+    // A UI root far from the world, with its orthographic camera on layer ly_gui.
+    static GameObject UICamera(string rootName, int cullingMask)
     {
-        slot = 0;
-        var root = Obj(name);
+        var root = Obj(rootName);
         root.layer = Gui;
         root.transform.position = uiOrigin;
         var cameraObject = Obj("Camera", root);
         var camera = cameraObject.AddComponent<Camera>();
         camera.orthographic = true;
         camera.orthographicSize = Screen.height / 2f;
-        camera.cullingMask = (1 << Gui) | (1 << Social);
+        camera.cullingMask = cullingMask;
+        return cameraObject;
+    }
+
+    static void UIRoot(string name)
+    {
+        slot = 0;
+        var cameraObject = UICamera(name, (1 << Gui) | (1 << Social));
         uiCamera = cameraObject.transform;
         var anchor = Obj("Anchor", cameraObject);
         anchor.AddComponent<Animation>().AddClip(Clip("PageOpen", 5f), "PageOpen");
@@ -281,15 +288,7 @@ public static class Levels
         var rig = Obj("Rig");
         var weaponCamera = rig.AddComponent<WeaponCamera>();
         Obj("Camera", rig).AddComponent<Camera>().cullingMask = ~(1 << Gui);
-        var root = Obj("UI Root (2D)");
-        root.layer = Gui;
-        root.transform.position = uiOrigin;
-        var cameraObject = Obj("Camera", root);
-        var camera = cameraObject.AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = Screen.height / 2f;
-        camera.cullingMask = 1 << Gui;
-        Box(Obj("Logo", cameraObject, 440f, 320f, 90f), 120f, 80f, 2f);
+        Box(Obj("Logo", UICamera("UI Root (2D)", 1 << Gui), 440f, 320f, 90f), 120f, 80f, 2f);
         foreach( var (name, x, y) in new[] { ("ind02_04", -60f, 0f), ("ind02_06", 60f, 0f), ("ind02_08", 0f, 60f), ("ind02_10", 0f, -60f) } )
             Box(Obj(name, null, x, y, 0f), 30f, 30f, 30f);
         weaponCamera.animations = new[] { "Weapon01", "Weapon02" }.Select(name =>

@@ -83,7 +83,7 @@ namespace UnityEngine
             foreach( var o in Engine.objects.Where(o => o.activeInHierarchy && (layerMask & (1 << o.layer)) != 0) )
                 foreach( var c in o.components.OfType<Collider>() )
                     if( c.enabled && c.Hit(ray, out float t) && t <= distance && t < hitInfo.distance )
-                        hitInfo = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
+                        hitInfo = new RaycastHit { collider = c, distance = t };
             return hitInfo.collider != null;
         }
     }
@@ -157,7 +157,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
