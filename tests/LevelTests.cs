@@ -64,6 +64,11 @@ public class LevelTests : Run
         Assert.Equal(200f, Rig.position.magnitude, 1);
         Do("pinch 300 400 600 100");
         Assert.Equal(500f, Rig.position.magnitude, 1);
+        // Two fingers pushing yaw past its limit re-anchor at their midpoint: held still, the view stays.
+        Player.Step(new[] { new Touch(0, new Vector2(900f, 300f), TouchPhase.Began), new Touch(1, new Vector2(1000f, 300f), TouchPhase.Began) });
+        for( int i = 0; i < 2; i++ )
+            Player.Step(new[] { new Touch(0, new Vector2(100f, 300f), TouchPhase.Moved), new Touch(1, new Vector2(200f, 300f), TouchPhase.Moved) });
+        Assert.Equal(360f - 177f, Rig.eulerAngles.y, 1);
     }
 
     [Fact]

@@ -880,7 +880,7 @@ public class Main : MonoBehaviour
 
 		Debug.Log("ScrollOpening");
 		
-		if (pageDynamic[targetIndex])
+		if (pageDynamic[targetIndex] && pages[targetIndex] == null)
 		{
 			// The phone layout uses the prefab name with " 1" appended, and the tablet layout uses
 			// the bare name.
@@ -910,7 +910,7 @@ public class Main : MonoBehaviour
 			pageUIDraggablePanel[targetIndex].verticalScrollBar = scrollBar;
 		}
 		
-		if (page3DDynamic[targetIndex])
+		if (page3DDynamic[targetIndex] && page3DGameObj[targetIndex] == null)
 		{
 			UnityEngine.Object pagePrefab = Resources.Load("Page" + (targetIndex + 1).ToString("00") + "_3d" + (iPadMode ? string.Empty : " 1"));
 
@@ -2415,7 +2415,7 @@ public class Main : MonoBehaviour
 				subMenuStoreButtonPurchFadeOutPanel[i].enabled = purchased[i];
 			}
 			
-			SwitchColliders(subMenuStoreRestoreButton, true);
+			SwitchColliders(subMenuStoreRestoreButton, false);
 			
 			mode = Mode.SubMenuStoreClosing;
 		}
@@ -2759,6 +2759,7 @@ public class Main : MonoBehaviour
 		RenderTexture.active = null;
 	
 		byte[] data = deferredBufferTexture.EncodeToPNG();
+		Destroy(deferredBufferTexture);
 	
 		// Each capture overwrites the same file, and the bytes are also handed straight to the
 		// mail call.

@@ -225,12 +225,12 @@ public class WeaponCamera : MonoBehaviour {
 					}
 					if( rotationX > 177 ){
 						rotationX = 177;
-						anchorX = Input.mousePosition.x;
+						anchorX = pivot.x;
 						anchorAngleX = 177;
 					}
 					if( rotationX < 3 ){
 						rotationX = 3;
-						anchorX = Input.mousePosition.x;
+						anchorX = pivot.x;
 						anchorAngleX = 3;
 					}
 					

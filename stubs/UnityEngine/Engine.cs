@@ -106,7 +106,11 @@ namespace UnityEngine
                 component.gameObject.components.Remove(component);
                 return;
             }
-            var root = (GameObject)obj;
+            if( obj is not GameObject root )
+            {
+                obj.destroyed = true;
+                return;
+            }
             foreach( var o in Subtree(root).ToList() )
             {
                 o.destroyed = true;
