@@ -57,7 +57,7 @@ public class Main : MonoBehaviour
 	public Vector2[] closeUpZoomLimits;
 	public GameObject[] numberHeaders;
 	
-	protected UnityEngine.Transform uiCamera;
+	protected Transform uiCamera;
 	
 	public LayerMask defaultLayerMask;
 	public RenderTexture freezeFrame;
@@ -309,7 +309,7 @@ public class Main : MonoBehaviour
 	{
 		// Only the alpha of the widgets changes. Colliders stay live, so SwitchColliders handles
 		// input separately. GetComponentsInChildren skips inactive children.
-		Component[] widgets = panel.GetComponentsInChildren<UIWidget>();
+		UIWidget[] widgets = panel.GetComponentsInChildren<UIWidget>();
 	
 		foreach (UIWidget widget in widgets)
 		{
@@ -320,7 +320,7 @@ public class Main : MonoBehaviour
 	}
 	private void ShowPanel(GameObject panel)
 	{
-		Component[] widgets = panel.GetComponentsInChildren<UIWidget>();
+		UIWidget[] widgets = panel.GetComponentsInChildren<UIWidget>();
 	
 		foreach (UIWidget widget in widgets)
 		{
@@ -345,7 +345,7 @@ public class Main : MonoBehaviour
 		Debug.Log("SystemInfo.graphicsDeviceName:");
 		Debug.Log(SystemInfo.graphicsDeviceName);
 		
-		treesOn = PlayerPrefs.GetInt("TreesOn", 1) == 0 ? false : true;
+		treesOn = PlayerPrefs.GetInt("TreesOn", 1) != 0;
 		// This GPU forces trees off whatever the saved preference says. TreesButtonClicked applies
 		// the same override.
 		if (SystemInfo.graphicsDeviceName == "Mali-400 MP")
@@ -375,7 +375,7 @@ public class Main : MonoBehaviour
 		
 		textureLevel = PlayerPrefs.GetInt("TextureLevel", 1);
 		
-		iPadMode = PlayerPrefs.GetInt("TabletMode", 1) == 0 ? false : true;
+		iPadMode = PlayerPrefs.GetInt("TabletMode", 1) != 0;
 		// Both UI roots are found before either is deactivated, because GameObject.Find skips
 		// inactive objects. Every later Find by name resolves only inside the active layout's
 		// root.
@@ -417,7 +417,7 @@ public class Main : MonoBehaviour
 		snapshotFrame.width = (int)(384.0 * Screen.width / Screen.height);
 		snapshotFrame.height = 384;
 		// The freeze plane is stretched by the aspect ratio so the frozen frame is not distorted.
-		freezeCamera.transform.FindChild("Plane").transform.localScale = new Vector3(Screen.width / (float)Screen.height, 1f, 1f);
+		freezeCamera.transform.FindChild("Plane").localScale = new Vector3(Screen.width / (float)Screen.height, 1f, 1f);
 		cameraTransform.camera.cullingMask = defaultLayerMask;
 		freezeCamera.cullingMask = defaultLayerMask;
 		if ((cameraTransform.camera.cullingMask & 32768) > 0)
@@ -435,9 +435,9 @@ public class Main : MonoBehaviour
 		transform.rotation = Quaternion.Euler(0f, -rotationX, 0f) * Quaternion.Euler(0f, 0f, -rotationY);
 		transform.position = transform.TransformPoint(new Vector3(20000f, 3000f, 0f) * outdoorZoom);
 		
-		Vector3 euler = cameraTransform.transform.localEulerAngles;
+		Vector3 euler = cameraTransform.localEulerAngles;
 		euler.y = 270f;
-		cameraTransform.transform.localEulerAngles = euler;
+		cameraTransform.localEulerAngles = euler;
 		
 		rotationX = 120f;
 		rotationY = -20f;
@@ -906,7 +906,7 @@ public class Main : MonoBehaviour
 			
 			GameObject pageScrollBarPanel = GameObject.Find("Panel_Scroll_Bar" + (targetIndex + 1).ToString("00"));
 
-			UIScrollBar scrollBar = pageScrollBarPanel.transform.FindChild("Scroll Bar").GetComponent<UIScrollBar>() as UIScrollBar;
+			UIScrollBar scrollBar = pageScrollBarPanel.transform.FindChild("Scroll Bar").GetComponent<UIScrollBar>();
 			pageUIDraggablePanel[targetIndex].verticalScrollBar = scrollBar;
 		}
 		
@@ -1691,7 +1691,6 @@ public class Main : MonoBehaviour
 
 			        animation[camTargetName].speed = 1.0f;
 			        animation[camTargetName].time = 0.0f;
-					animation[camTargetName].speed = 1.0f;
 					animation[camTargetName].layer = 1;
 					animation[camTargetName].weight = 1f;
 				}
@@ -2040,7 +2039,7 @@ public class Main : MonoBehaviour
 			TextureButtonClicked(textureLevel);
 			// TabletMode is read back from PlayerPrefs rather than iPadMode, so a choice made
 			// earlier in this session shows even though the running layout has not changed.
-			bool iPadModeSettings = PlayerPrefs.GetInt("TabletMode", 1) == 0 ? false : true;
+			bool iPadModeSettings = PlayerPrefs.GetInt("TabletMode", 1) != 0;
 			InterfaceButtonClicked(iPadModeSettings);
 		}
 		
@@ -2148,46 +2147,18 @@ public class Main : MonoBehaviour
 			return;
 		}
 
-		float fixedY = Mathf.Sin((rotationX / 180f) * (float) Math.PI) * 100f;
-		Vector3 offset = cameraOffset + new Vector3(0f, 0f, fixedY);
-		Vector3 fromFocus = transform.position - offset;
-		double length = fromFocus.sqrMagnitude;
-		length = Math.Sqrt(length);
-		double nx = fromFocus.x / length;
-		double ny = fromFocus.y / length;
-		double nz = fromFocus.z / length;
-		float fixedX = (float) (Math.Acos(nx / Math.Sqrt(nx * nx + nz * nz)) / Math.PI) * 180f;
-		if (nz < 0)
-		{
-			fixedX = 360f - fixedX;
-		}
-		float fixedZ = (float) (Math.Asin(ny) / Math.PI) * 180f;
-	
-		
 		GUI.contentColor = Color.red;
-		
-		Vector3 testV = transform.position;
-		testV.x *= -100f;
-		testV.y *= 100f;
-		testV.z *= 100f;
-
-		Vector3 testV2;
-		testV2.x = -transform.eulerAngles.z;
-		testV2.y = 270 - transform.eulerAngles.y;
-		testV2.z = 0f;
-		
-		float r = (this.rotationX % 360.0f + 360.0f) % 360;
 
 		if (mode == Mode.FadeOutToMain || mode == Mode.FadeOutToFreeTour || mode == Mode.FadeOutFromFreeTour)
 		{
 			// Fade timing uses realtimeSinceStartup, so it ignores Time.timeScale. With
 			// fadeDuration 1, half a second in draws black at alpha 0.5. A non-positive duration
 			// gives alpha 0 instead of dividing by zero.
-			float fadeValue = fadeDuration > 0 ? Mathf.Clamp01((float)(Time.realtimeSinceStartup - fadeStartTime) / fadeDuration) : 0;
+			float fadeValue = fadeDuration > 0 ? Mathf.Clamp01((Time.realtimeSinceStartup - fadeStartTime) / fadeDuration) : 0;
 			
 			GUI.color = new Color(0f, 0f, 0f, fadeValue);
 			
-			GUI.DrawTexture(new Rect(0, 0, (float)Screen.width, (float)Screen.height), black, ScaleMode.StretchToFill, true, 0f);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), black, ScaleMode.StretchToFill, true, 0f);
 			
 			// Scene changes are made only at full black so they are not seen. fadeStartTime is
 			// then reset so the fade-in branch below starts from opaque.
@@ -2244,19 +2215,19 @@ public class Main : MonoBehaviour
 		{
 			// This is the reverse ramp, from alpha 1 down to 0 over fadeDuration after the mode
 			// changes.
-			float fadeValue = fadeDuration > 0 ? 1f - Mathf.Clamp01((float)(Time.realtimeSinceStartup - fadeStartTime) / fadeDuration) : 0;
+			float fadeValue = fadeDuration > 0 ? 1f - Mathf.Clamp01((Time.realtimeSinceStartup - fadeStartTime) / fadeDuration) : 0;
 			
-			if (fadeValue >= 0d)
+			if (fadeValue >= 0f)
 			{
 				GUI.color = new Color(0f, 0f, 0f, fadeValue);
 				
-				GUI.DrawTexture(new Rect(0, 0, (float)Screen.width, (float)Screen.height), black, ScaleMode.StretchToFill, true, 0f);
+				GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), black, ScaleMode.StretchToFill, true, 0f);
 			}
 			
 			if (mode == Mode.FadeInToIntro)
 			{
 				// FadeInToIntro returns to IntroMenu only once the black has fully cleared.
-				if (fadeValue <= 0d)
+				if (fadeValue <= 0f)
 				{
 					mode = Mode.IntroMenu;
 				}
