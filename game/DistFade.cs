@@ -15,19 +15,19 @@ public class DistFade : MonoBehaviour {
 	
 	void LateUpdate () {
 		float dist = Vector3.Distance(cam.position,transform.position);
-		float al;
+		float alpha;
 		if(dist < min){
-			al = 1;
+			alpha = 1;
 			collider.enabled = true;
 		}else if(dist > max){
-			al = 0;
+			alpha = 0;
 			collider.enabled = false;
 		}else{
 			collider.enabled = true;
 			// Needs max > min. Example: min 10, max 30, dist 25 gives 0.25.
-			al = (max - dist) / (max - min);
+			alpha = (max - dist) / (max - min);
 		}
 		alpa = dist;
-		renderer.material.SetFloat("_Alpha",al);
+		renderer.material.SetFloat("_Alpha",alpha);
 	}
 }

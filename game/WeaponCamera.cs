@@ -46,11 +46,11 @@ public class WeaponCamera : MonoBehaviour {
 		transform.position = Vector3.zero;
 		transform.rotation = Quaternion.Euler(0, -rotationX, 0) * Quaternion.Euler(0, 0, -rotationY);
 		transform.position = transform.TransformPoint(new Vector3(500.0f, 0, 0) * outdoorZoom);
-		Vector3 ce = camera.transform.localEulerAngles;
+		Vector3 ce = camera.localEulerAngles;
 		
 		ce.y = 270.0f;
 		
-		camera.transform.localEulerAngles = ce;
+		camera.localEulerAngles = ce;
 		// These are set after the rig has been placed, so the first placement uses yaw 0 and pitch
 		// 0; Update then moves the rig every frame.
 		rotationX = 90.0f;
@@ -85,7 +85,7 @@ public class WeaponCamera : MonoBehaviour {
 				
 				if (Input.touches[0].phase == TouchPhase.Began){
 					Ray ray = uiCamera.camera.ScreenPointToRay(Input.touches[0].position);
-					RaycastHit hit = new RaycastHit();
+					RaycastHit hit;
 					//hit ui
 					if (Physics.Raycast(ray, out hit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("ly_gui"))){
 						Debug.Log(hit.collider.name);
@@ -95,7 +95,7 @@ public class WeaponCamera : MonoBehaviour {
 					
 					Transform camera = transform.Find("Camera");
 					Ray ray2 = camera.camera.ScreenPointToRay(Input.touches[0].position);
-					RaycastHit hit2 = new RaycastHit();
+					RaycastHit hit2;
 					bool clicked = false;
 					if( Physics.Raycast(ray2, out hit2, 10000) ){
 						Debug.Log(hit2.collider.name);
@@ -108,9 +108,7 @@ public class WeaponCamera : MonoBehaviour {
 							}
 						}
 					}
-					if( clicked ){
-						
-					}else{
+					if( !clicked ){
 						gotAnchor = true;
 						anchorX = Input.mousePosition.x;
 						anchorY = Input.mousePosition.y;
@@ -184,7 +182,7 @@ public class WeaponCamera : MonoBehaviour {
 				}else if ( Input.touches[0].phase == TouchPhase.Began || Input.touches[1].phase == TouchPhase.Began ){
 					// Only the first touch is tested against the UI.
 					Ray ray = uiCamera.camera.ScreenPointToRay(Input.touches[0].position);
-					RaycastHit hit = new RaycastHit();
+					RaycastHit hit;
 					//hit ui
 					if (Physics.Raycast(ray, out hit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("ly_gui"))){
 						return;
