@@ -1333,9 +1333,9 @@ public class Main : MonoBehaviour
 					{
 						// This shifts the orbit centre along Z with yaw, up to 100 units either
 						// way. Yaw 90 gives +100, 270 gives -100 and 0 or 180 give 0.
-						float fixedY = Mathf.Sin((rotationX / 180f) * (float) Math.PI) * 100f;
+						float offsetZ = Mathf.Sin((rotationX / 180f) * (float) Math.PI) * 100f;
 					
-						transform.position += cameraOffset + new Vector3(0f, 0f, fixedY);
+						transform.position += cameraOffset + new Vector3(0f, 0f, offsetZ);
 					}
 					else if (mode == Mode.LookAround)
 					{
@@ -1507,9 +1507,9 @@ public class Main : MonoBehaviour
 
 				if (mode == Mode.UserMainView)
 				{
-					float fixedY = Mathf.Sin((rotationX / 180f) * (float) Math.PI) * 100f;
+					float offsetZ = Mathf.Sin((rotationX / 180f) * (float) Math.PI) * 100f;
 				
-					transform.position += cameraOffset + new Vector3(0f, 0f, fixedY);
+					transform.position += cameraOffset + new Vector3(0f, 0f, offsetZ);
 				}
 				else if (mode == Mode.LookAround)
 				{
@@ -1783,9 +1783,9 @@ public class Main : MonoBehaviour
 
 			if (mode != Mode.LookAround)
 			{
-				float fixedY = Mathf.Sin((rotationX / 180f) * (float) Math.PI) * 100f;
+				float offsetZ = Mathf.Sin((rotationX / 180f) * (float) Math.PI) * 100f;
 			
-				transform.position += cameraOffset + new Vector3(0f, 0f, fixedY);
+				transform.position += cameraOffset + new Vector3(0f, 0f, offsetZ);
 			}
 			else if (mode == Mode.LookAround)
 			{
@@ -2725,12 +2725,12 @@ public class Main : MonoBehaviour
 		// ReadPixels reads from the active render target, so snapshotFrame must be made active
 		// first. RGB24 drops alpha.
 		RenderTexture.active = snapshotFrame;
-		Texture2D deferredBufferTexture = new Texture2D(snapshotFrame.width, snapshotFrame.height, TextureFormat.RGB24, false);
-		deferredBufferTexture.ReadPixels(new Rect(0, 0, snapshotFrame.width, snapshotFrame.height), 0, 0);
+		Texture2D snapshotTexture = new Texture2D(snapshotFrame.width, snapshotFrame.height, TextureFormat.RGB24, false);
+		snapshotTexture.ReadPixels(new Rect(0, 0, snapshotFrame.width, snapshotFrame.height), 0, 0);
 		RenderTexture.active = null;
 	
-		byte[] data = deferredBufferTexture.EncodeToPNG();
-		Destroy(deferredBufferTexture);
+		byte[] data = snapshotTexture.EncodeToPNG();
+		Destroy(snapshotTexture);
 	
 		// Each capture overwrites the same file, and the bytes are also handed straight to the
 		// mail call.

@@ -71,12 +71,12 @@ public class WeaponCamera : MonoBehaviour {
 	/// Restarts the state from time 0 at full weight on layer 1, so each tap replays it from the
 	/// beginning.
 	/// </summary>
-	private void playAnim(AnimationState animation){
-		animation.enabled = true;
-		animation.speed = 1.0f;
-		animation.time = 0.0f;
-		animation.layer = 1;
-		animation.weight = 1.0f;
+	private void playAnim(AnimationState state){
+		state.enabled = true;
+		state.speed = 1.0f;
+		state.time = 0.0f;
+		state.layer = 1;
+		state.weight = 1.0f;
 	}
 	void Update() {
 		if( mode == 0 ){
