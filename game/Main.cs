@@ -1882,8 +1882,7 @@ public class Main : MonoBehaviour
 					// the landed pose without a jump. This is the inverse of the orbit placement
 					// above.
 					Vector3 fromFocus = transform.position - closeUpFocus[targetIndex];
-					double length = fromFocus.sqrMagnitude;
-					length = Math.Sqrt(length);
+					double length = Math.Sqrt(fromFocus.sqrMagnitude);
 					double nx = fromFocus.x / length;
 					double ny = fromFocus.y / length;
 					double nz = fromFocus.z / length;
